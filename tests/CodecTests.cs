@@ -18,6 +18,7 @@ public class CodecTests
 	[Fact]
 	public void HighScoreAndCoinsAreKeptEncryptedAndReadBackByANewPreferences()
 	{
+		Engine.Quit();
 		File.Delete(PlayerPrefs.path);
 		Preferences prefs = Load();
 		prefs.SetHighScore(1234);
