@@ -377,6 +377,15 @@ public class GameManger : MonoBehaviour {
 																	//>>>Keep in mind that these things have
 																	//to be done after activation of the HUD
 		}
+		if (go == bikeSeletionSceen.UnlockButton) {
+			//Unlock the bike on display when the balance covers its cost
+			int balance = prefs.GetCoinBalance ();
+			if (balance >= gameSettings.bikeCosts [currBikeIndex]) {
+				prefs.SetCoinBalance (balance - gameSettings.bikeCosts [currBikeIndex]);
+				prefs.SetCarUnlockState (currBikeIndex, true);
+				UpdateBikeSelectionScreen (currBikeIndex);
+			}
+		}
 		if (go == pauseScreen.ResumeButton) {
 			//Return the game to normal time scale
 			ResumeGame();

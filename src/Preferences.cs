@@ -74,7 +74,7 @@ public class Preferences : MonoBehaviour
         void OnDisable()
 	{
            
-            // Writes only bike state; every other value is written straight to PlayerPrefs by its
+            // Writes only bike and upgrade state; every other value is written straight to PlayerPrefs by its
             // setter.
             SetPreferences();
 	}
@@ -90,11 +90,18 @@ public class Preferences : MonoBehaviour
 			// breaks.
 			bikesState.Append (codec.Decrypt (PlayerPrefs.GetString ("bikesState"), salt));
 		}
+		// Upgrade types are kept the same way, one digit per bike, '0' when nothing is saved.
+		if (PlayerPrefs.GetString ("upgradeState") == string.Empty) {
+			upgradeState.Append ("00000000");
+		} else {
+			upgradeState.Append (codec.Decrypt (PlayerPrefs.GetString ("upgradeState"), salt));
+		}
 	}
         //Save bikes state for all bikes
         void SetPreferences ()
 	{
 		PlayerPrefs.SetString ("bikesState", codec.Encrypt (bikesState.ToString (), salt));
+		PlayerPrefs.SetString ("upgradeState", codec.Encrypt (upgradeState.ToString (), salt));
 	}
         //Check If user has Premium version/Paid for it
         public bool IsPremiumUser ()
@@ -144,8 +151,7 @@ public class Preferences : MonoBehaviour
         //Set Bike Speed Upgrade Type
         public void SetCarUpgradeType (int index, int type)
 	{
-            
-      
+		upgradeState [index] = (char) ('0' + type);
 	}
 
         //Get last hour , minute and second spinned by user to calculate time for free spin

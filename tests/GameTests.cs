@@ -52,6 +52,23 @@ public class GameTests
 	}
 
 	[Fact]
+	public void UnlockTakesTheCostWhenTheCoinsCoverItAndIsKeptAfterARestart()
+	{
+		Scene scene = Launch();
+		scene.prefs.SetCoinBalance(25);
+		scene.Do("click Play");
+		scene.Do("click Right");
+		Assert.Contains("BikeSelection: [Select] | [Left] | [Right] | Coins: 5", scene.Do("click Unlock"));
+		scene.Do("click Right");
+		Assert.Contains("BikeSelection: [Unlock] | Cost: 50 | [Left] | Coins: 5", scene.Do("click Unlock"));
+
+		scene = Launch(false);
+		Assert.Equal(5, scene.prefs.GetCoinBalance());
+		Assert.True(scene.prefs.GetCarUnlockState(1));
+		Assert.False(scene.prefs.GetCarUnlockState(2));
+	}
+
+	[Fact]
 	public void SelectStartsARunWithFiveCoinsAtSpawnPointsAndRaisesTheStartEvent()
 	{
 		Scene scene = Launch();
