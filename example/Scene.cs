@@ -69,7 +69,7 @@ public class Scene
 		GameManger.QuitScreenElements quitScreen = new GameManger.QuitScreenElements {
 			yesButton = Button("Yes", quit), noButton = Button("No", quit)
 		};
-		Button("CrossPromo", quit).GetComponent<Button>().onClick = () => game.CrossPromoOnQuit();
+		Make("CrossPromo", quit).AddComponent<Button>().onClick = () => game.CrossPromoOnQuit();
 		GameObject floatingText = Feedback("FloatingText", canvas, FeedbackControls.feedbackTypes.FreeCoins);
 		floatingText.GetComponent<Text>().text = "+2 coins";
 
