@@ -167,7 +167,7 @@ public class Scene
 		string[] words = command.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
 		string argument = words.Length > 1 ? words[1].Trim() : "";
 		KeyCode key = KeyCode.None;
-		GameObject bike = GameObject.FindGameObjectsWithTag("Player").FirstOrDefault();
+		GameObject bike = game.gameStart ? GameObject.FindGameObjectsWithTag("Player").FirstOrDefault() : null;
 		switch (words.FirstOrDefault()) {
 		case "click":
 			Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.name == argument);
