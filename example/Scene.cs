@@ -167,7 +167,7 @@ public class Scene
 		string[] words = command.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
 		string argument = words.Length > 1 ? words[1].Trim() : "";
 		KeyCode key = KeyCode.None;
-		GameObject bike = game.gameStart ? GameObject.FindGameObjectsWithTag("Player").FirstOrDefault() : null;
+		GameObject bike = game.gameStart ? Bike() : null;
 		switch (words.FirstOrDefault()) {
 		case "click":
 			Button button = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.name == argument);
@@ -181,7 +181,7 @@ public class Scene
 			rings[argument].gameObject.SendMessage("OnTriggerEnter", bike.GetComponent<Collider>());
 			break;
 		case "coin" when bike != null:
-			RingsControl coin = UnityEngine.Object.FindObjectsOfType<RingsControl>().FirstOrDefault(r => r.thisRingType == RingsControl.RingTypes.Currency);
+			RingsControl coin = CoinsOnTrack().FirstOrDefault();
 			if (coin == null) Console.WriteLine("No coin on the track.");
 			else coin.gameObject.SendMessage("OnTriggerEnter", bike.GetComponent<Collider>());
 			break;
@@ -232,14 +232,19 @@ public class Scene
 			Leaves(screen, seen);
 			if (seen.Count > 0) view += (screen.Cast<Transform>().Any() ? screen.gameObject.name + ": " : "") + string.Join(" | ", seen) + "\n";
 		}
-		GameObject bike = GameObject.FindGameObjectsWithTag("Player").FirstOrDefault();
+		GameObject bike = Bike();
 		Transform camera = game.miscObjects.MainCam.transform;
 		view += "camera: " + (game.miscObjects.garageCam.activeSelf ? "GarageCam" : "MainCam at " + camera.position)
 			+ " | bike: " + (bike == null ? "none" : bike.name + " at " + bike.transform.position)
-			+ " | coins on track: " + UnityEngine.Object.FindObjectsOfType<RingsControl>().Count(r => r.thisRingType == RingsControl.RingTypes.Currency)
+			+ " | coins on track: " + CoinsOnTrack().Count()
 			+ " | billboard: " + billboard.GetComponent<RawImage>().texture?.name + "\n";
 		return view;
 	}
+
+	private static GameObject Bike() => GameObject.FindGameObjectsWithTag("Player").FirstOrDefault();
+
+	private static IEnumerable<RingsControl> CoinsOnTrack() =>
+		UnityEngine.Object.FindObjectsOfType<RingsControl>().Where(r => r.thisRingType == RingsControl.RingTypes.Currency);
 
 	private static void Leaves(Transform t, List<string> seen)
 	{

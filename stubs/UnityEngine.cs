@@ -207,23 +207,21 @@ namespace UnityEngine
 					Call(b, "Start");
 				}
 			}
-			Each("Update");
+			Send("Update");
 			foreach (IEnumerator routine in coroutines.ToArray()) {
 				if (!routine.MoveNext()) coroutines.Remove(routine);
 			}
-			Each("LateUpdate");
+			Send("LateUpdate");
 			Input.keyUp = KeyCode.None;
 		}
 
-		static void Each(string message, object value = null)
+		/// <summary>Calls the method of that name on every live script, as the phone does with OnApplicationPause.</summary>
+		public static void Send(string message, object value = null)
 		{
 			foreach (MonoBehaviour b in behaviours.ToArray()) {
 				if (b.live && b.started && running) Call(b, message, value);
 			}
 		}
-
-		/// <summary>What the phone tells every live script, such as OnApplicationPause.</summary>
-		public static void Send(string message, object value) => Each(message, value);
 
 		public static void Quit()
 		{
