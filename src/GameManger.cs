@@ -407,6 +407,11 @@ public class GameManger : MonoBehaviour {
 			allScreens.MainMenu.SetActive (true);
 
 			currScreen = allScreens.MainMenu;						//Set current screen
+			//The run ends here: time runs again and the coins are put away
+			gameStart = false;
+			Time.timeScale = 1;
+			pooler.DisableCurrencies ();
+			GameEndListener ();
 		}
 		if (go == pauseScreen.RestartButton) {
 			RestartGame ();

@@ -46,7 +46,9 @@ public class PoolManager : MonoBehaviour {
 
 	public void DisableCurrencies(){
 		for (int i = 0; i < currencyPool.Count; i++) {
-			currencyPool [i].SetActive (false);
+			if (currencyPool [i] != null) {
+				currencyPool [i].SetActive (false);
+			}
 		}
 	}
 
@@ -55,7 +57,9 @@ public class PoolManager : MonoBehaviour {
 	/// </summary>
 	public GameObject GetBike(int i){
 		for (int j = 0; j < bikePool.Count; j++) {
-			bikePool [j].SetActive (false);
+			if (bikePool [j] != null) {
+				bikePool [j].SetActive (false);
+			}
 		}
 		if (bikePool [i] != null) {
 			bikePool [i].SetActive (true);

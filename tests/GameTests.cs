@@ -171,7 +171,16 @@ public class GameTests
 		scene.Do("back");
 		Assert.Contains("HUD: Clock: 01:59 | Score: 0", scene.Do("click Restart"));
 		scene.Do("back");
-		Assert.StartsWith(MainMenu, scene.Do("click Home"));
+		int ends = 0;
+		GameManger.OnGameStartListener countEnd = () => ends++;
+		GameManger.onGameEndListener += countEnd;
+		seen = scene.Do("click Home");
+		GameManger.onGameEndListener -= countEnd;
+		Assert.StartsWith(MainMenu, seen);
+		Assert.Contains("coins on track: 0", seen);
+		Assert.Equal(1, ends);
+		Assert.Equal(1, Time.timeScale);
+		Assert.False(scene.game.gameStart);
 	}
 
 	[Fact]
