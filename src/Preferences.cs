@@ -19,10 +19,6 @@ public class Preferences : MonoBehaviour
 
 	public static event OnAllQuestOverListener onAllQuestOverListener;
 
-	public Preferences()
-        {
-        }
-
         //Notify listeners on Quest Complete
         public void AllQuestsCompleted ()
 	{

@@ -10,10 +10,6 @@ public class ReplaceTexture : MonoBehaviour {
 
     public string UnitId;
     public bool UITexture;
-  
-        public ReplaceTexture()
-        {
-        }
 
         private void Awake ()
 	{
@@ -33,9 +29,9 @@ public class ReplaceTexture : MonoBehaviour {
 			// No texture leaves the existing one in place.
 			if (brandedTexture) {
 				if (UITexture) {
-					((RawImage)this.GetComponent<RawImage> ()).texture = (Texture)brandedTexture;
+					this.GetComponent<RawImage> ().texture = brandedTexture;
 				} else {
-					((MeshRenderer)this.GetComponent<MeshRenderer> ()).materials [0].mainTexture = brandedTexture;
+					this.GetComponent<MeshRenderer> ().materials [0].mainTexture = brandedTexture;
 				}
 			}
 		});
