@@ -87,9 +87,9 @@ public class GameManger : MonoBehaviour {
 			// Five is hard-coded. The pool must hold at least five currencies, which matches the
 			// default currenyPoolSize.
 			for(int i=0;i<5;i++){
-				GameObject temp = pooler.GetCurrency(i);
-				temp.SetActive (true);
-				temp.transform.position = currencySpawns [argList[i]].transform.position;
+				GameObject currency = pooler.GetCurrency(i);
+				currency.SetActive (true);
+				currency.transform.position = currencySpawns [argList[i]].transform.position;
 			}
 			//Send off the event to denote that the game has started
 			onGameStartListener ();
@@ -547,9 +547,9 @@ public class GameManger : MonoBehaviour {
 	/// refreshed only when that screen is showing.
 	/// </summary>
 	private void CreditCurrency(){
-		int tempBal = prefs.GetCoinBalance ();
-		tempBal += 2;
-		prefs.SetCoinBalance (tempBal);
+		int balance = prefs.GetCoinBalance ();
+		balance += 2;
+		prefs.SetCoinBalance (balance);
 
 		if (currScreen == allScreens.BikeSelectionScreen) {
 			bikeSeletionSceen.currencyCounter.text = prefs.GetCoinBalance ().ToString ();
@@ -720,9 +720,9 @@ public class GameManger : MonoBehaviour {
 		if (Score > prefs.GetHighScore ()) {
 			prefs.SetHighScore (Score);
 		}
-		int t = prefs.GetCoinBalance ();
-		t += coinsCollected;
-		prefs.SetCoinBalance (t);
+		int balance = prefs.GetCoinBalance ();
+		balance += coinsCollected;
+		prefs.SetCoinBalance (balance);
 		gameOverScreen.scoreText.text = Score.ToString ();
 		gameOverScreen.bestScoreText.text = prefs.GetHighScore ().ToString ();
 	}
