@@ -259,7 +259,7 @@ public class Preferences : MonoBehaviour
     }
 
         //Get / Set flag for choosing controls. 
-    public bool GetChooseCOntrolsFlag()
+    public bool GetChooseControlsFlag()
     {
         if (PlayerPrefs.GetInt("ChooseSettings") == 0)
         {

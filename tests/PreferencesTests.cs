@@ -33,7 +33,7 @@ public class PreferencesTests
 		Assert.Equal(12, prefs.GetLastDaySpinned());
 		Assert.Equal(2.5f, prefs.GetTotalDistance());
 		Assert.False(prefs.GetTutorialFlag());
-		Assert.True(prefs.GetChooseCOntrolsFlag());
+		Assert.True(prefs.GetChooseControlsFlag());
 		Assert.Equal(7, prefs.GetTotalStars());
 	}
 
